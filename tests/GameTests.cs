@@ -33,7 +33,8 @@ public class GameTests {
 		Run("slide 2", "click Start", "mouse 15 0");
 		Spin[] spins = All<Spin>();
 		Assert.Equal(0.5f, Forward(spins[0]).x, 3);
-		Run("mouse 0 1000", "wait 1");
+		Run("mouse 75 1000", "wait 1");
+		Assert.Equal(-1, Forward(spins[0]).z, 3);
 		Assert.InRange(Forward(spins[1]).y * 90, 55, 60);
 	}
 

@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using N = System.Numerics;
 using System.Text.Json;
+using N = System.Numerics;
 
 namespace UnityEngine {
 	public class Object {
@@ -166,8 +166,7 @@ namespace UnityEngine {
 			GUI.clicked = null;
 			GUI.slid = null;
 			if (next == null) return;
-			loadedLevelName = next;
-			next = null;
+			(loadedLevelName, next) = (next, null);
 			Object.all.Where(g => !g.kept && g.transform.root == g.transform).ToList().ForEach(Object.Remove);
 			scenes[loadedLevelName]();
 			Object.Live<MonoBehaviour>().ForEach(b => b.Call("OnLevelWasLoaded"));
