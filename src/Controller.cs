@@ -38,7 +38,7 @@ public class Controller : MonoBehaviour {
 			animation.Play(shoot.name);
 		}
 		
-		if(Debug.isDebugBuild && Input.GetKey(KeyCode.Escape)) {
+		if(Debug.isDebugBuild && Input.GetKeyDown(KeyCode.Escape)) {
 			Screen.lockCursor = !Screen.lockCursor;
 			Screen.showCursor = !Screen.showCursor;
 		}
@@ -68,10 +68,14 @@ public class Controller : MonoBehaviour {
 			
 			// Handing the target to physics lets it fall; the root's animation and lifetime timer
 			// are stopped so neither moves it or removes it.
-			target.rigidbody.useGravity = true;
-			target.rigidbody.isKinematic = false;
-			target.transform.root.animation.Stop(); //アニメも止める
-			target.transform.root.GetComponent<TimeLimiter>().enabled = false;
+			if(target.rigidbody != null) {
+				target.rigidbody.useGravity = true;
+				target.rigidbody.isKinematic = false;
+			}
+			if(target.transform.root.animation != null)
+				target.transform.root.animation.Stop(); //アニメも止める
+			if(target.transform.root.GetComponent<TimeLimiter>() != null)
+				target.transform.root.GetComponent<TimeLimiter>().enabled = false;
 		}
 		yield break;
 	}

@@ -18,8 +18,7 @@ public class LinearMovment : MonoBehaviour {
 		if(float.MinValue < diff.magnitude && diff.magnitude < float.MaxValue) //NaNの判定
 	        	transform.position += diff;
 		
-		// Storing this object's own position means drift between the two is measured again next
-		// frame.
-		before = transform.position;
+		// Storing the target's position means only its next movement is copied.
+		before = target.position;
 	}
 }

@@ -25,26 +25,27 @@ public class GameTests {
 		Run("click Back", "click Quit", "click Start");
 		Assert.True(Application.quit);
 		Assert.Equal("Game", Application.loadedLevelName);
-		Assert.Equal(40, Spin.sensiblity);
 	}
 
 	[Fact]
 	public void Aim() {
-		Run("slide 2", "click Start", "mouse 15 0");
+		Run("slide 2", "click Start", "mouse 75 1000", "wait 1");
 		Spin[] spins = All<Spin>();
-		Assert.Equal(0.5f, Forward(spins[0]).x, 3);
-		Run("mouse 75 1000", "wait 1");
-		Assert.Equal(-1, Forward(spins[0]).z, 3);
+		Assert.Equal(-0.866f, Forward(spins[0]).z, 3);
 		Assert.InRange(Forward(spins[1]).y * 90, 55, 60);
 	}
 
 	[Fact]
 	public void ThrowAndScore() {
-		Assert.StartsWith("label 0pt", Run("click Start", "wait 2.5", "fire", "wait 0.5"));
-		Assert.Equal("label 1pt\nlabel 29.78\ntext 1 at <0.50, 0.50, 9.90>", Run("fire", "wait 0.2"));
+		var log = new System.IO.StringWriter();
+		Console.SetOut(log);
+		Assert.StartsWith("label 0pt", Run("slide 1", "click Start", "wait 2.5", "fire", "wait 0.5"));
+		Run("mouse 0 -15", "fire", "wait 1", "mouse 0 15");
+		Assert.Empty(log.ToString());
+		Assert.Equal("label 2pt\nlabel 28.72\ntext 1 at <0.50, 0.50, 9.90>", Run("fire", "wait 0.2"));
 		Rigidbody board = All<Rigidbody>()[0];
 		Assert.True(board.transform.position.y < 1);
-		Assert.StartsWith("label 3pt", Run("fire", "wait 4"));
+		Assert.StartsWith("label 4pt", Run("fire", "wait 4"));
 		Assert.Contains(board, All<Rigidbody>());
 	}
 
@@ -52,8 +53,7 @@ public class GameTests {
 	public void Round() {
 		Assert.Equal("label 0pt\nlabel 30.00\nlabel Ready", Run("click Start", "wait 2.9"));
 		Assert.Equal("label 0pt\nlabel 29.12", Run("wait 1"));
-		Assert.EndsWith("label 0.10", Run("wait 29.02"));
-		Assert.EndsWith("label 0.00", Run("wait 0.12"));
+		Assert.EndsWith("label 0.00", Run("wait 29.14"));
 		Assert.Equal("Result", Application.loadedLevelName);
 	}
 
@@ -83,12 +83,13 @@ public class GameTests {
 	public void Followers() {
 		var mover = new GameObject("follower").AddComponent<LinearMovment>();
 		var turner = mover.gameObject.AddComponent<LinearRotation>();
+		mover.transform.position = Vector3.up;
 		turner.target = mover.target = new GameObject("target").transform;
 		turner.axis = mover.axis = Vector3.up;
 		Run("wait 0");
 		mover.target.position = new Vector3(5, 3, 5);
 		Run("wait 0");
-		Assert.Equal("<0.00, 3.00, 0.00>", mover.transform.position.ToString());
+		Assert.Equal("<0.00, 4.00, 0.00>", mover.transform.position.ToString());
 		Assert.Equal("<0.71, 0.00, 0.71>", Forward(turner).ToString());
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: what the game's scripts call, the frame loop and a text GUI.
+// Stand-in for the Unity engine, with the frame loop and a text GUI.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,8 +21,7 @@ namespace UnityEngine {
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) {
 			Transform t = Copy((GameObject)original, null).transform;
-			t.position = position;
-			t.rotation = rotation;
+			(t.position, t.rotation) = (position, rotation);
 			return t.gameObject;
 		}
 
@@ -40,7 +39,6 @@ namespace UnityEngine {
 			if (!all.Remove(g)) return;
 			g.transform.children.ToList().ForEach(t => Remove(t.gameObject));
 			g.SendMessage("OnDestroy");
-			g.transform.parent = null;
 		}
 	}
 
@@ -193,7 +191,7 @@ namespace UnityEngine {
 		public static HashSet<object> held = new();
 		public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
 		public static bool GetMouseButton(int button) => held.Contains(button);
-		public static bool GetKey(KeyCode key) => held.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => held.Contains(key);
 	}
 
 	public enum KeyCode { Escape }
@@ -355,18 +353,16 @@ namespace UnityEngine {
 			}
 			HashSet<object> now = new();
 			List<BoxCollider> boxes = Object.Live<BoxCollider>();
-			foreach (var a in boxes) {
-				foreach (var b in boxes) {
-					N.Vector3 e = N.Vector3.Min(a.max, b.max) - N.Vector3.Max(a.min, b.min);
-					if (a != b && e.X > 0 && e.Y > 0 && e.Z > 0 && now.Add((a, b)) && !touching.Contains((a, b))) a.gameObject.SendMessage("OnCollisionEnter", new Collision());
-				}
+			foreach (var a in boxes) foreach (var b in boxes) {
+				N.Vector3 e = N.Vector3.Min(a.max, b.max) - N.Vector3.Max(a.min, b.min);
+				if (a != b && e.X > 0 && e.Y > 0 && e.Z > 0 && now.Add((a, b)) && !touching.Contains((a, b))) a.gameObject.SendMessage("OnCollisionEnter", new Collision());
 			}
 			touching = now;
 		}
 	}
 
 	public class Camera : Component {
-		static float focal => Screen.height / 2 / 0.57735f; // a vertical field of view of 60 degrees
+		static float focal => Screen.height / 2 / MathF.Tan(MathF.PI / 6);
 		public static Camera main => Object.Live<Camera>().FirstOrDefault();
 		public Ray ScreenPointToRay(Vector3 position) => new(transform.position, (transform.rotation * new Vector3(position.x - Screen.width / 2, position.y - Screen.height / 2, focal)).normalized);
 
