@@ -37,7 +37,7 @@ namespace UnityEngine {
 
 		internal static void Remove(GameObject g) {
 			if (!all.Remove(g)) return;
-			g.transform.children.ToList().ForEach(t => Remove(t.gameObject));
+			g.transform.children.ForEach(t => Remove(t.gameObject));
 			g.SendMessage("OnDestroy");
 		}
 	}
