@@ -13,8 +13,7 @@ public class UniqueObject : MonoBehaviour {
 	void OnLevelWasLoaded() {
 		
 		Object[] objs = FindObjectsOfType(typeof(UniqueObject));
-		foreach(Object o in objs) {
-			UniqueObject t = (UniqueObject)o;
+		foreach(UniqueObject t in objs) {
 			// Only the first object with this tag is compared; if that is not this one, this one
 			// is removed.
 			if(t.tag == tag) {
