@@ -17,7 +17,7 @@ public class Controller : MonoBehaviour {
 	public GameObject popup;
 	
 	//ゲーム管理
-	private GameManager s;
+	private GameManager gameManager;
 	
 	//アニメスピード
 	public float speed = 3.0f;
@@ -26,14 +26,14 @@ public class Controller : MonoBehaviour {
 	void Start () {
 		Screen.lockCursor = true;
 		Screen.showCursor = false;
-		s = FindObjectOfType(typeof(GameManager)) as GameManager;
+		gameManager = FindObjectOfType(typeof(GameManager)) as GameManager;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Throwing is blocked while the ready countdown runs; holding the button replays the clip
 		// every frame.
-		if(Input.GetMouseButton(0) && !s.Ready()) {
+		if(Input.GetMouseButton(0) && !gameManager.Ready()) {
 			animation[shoot.name].speed = speed;
 			animation.Play(shoot.name);
 		}
@@ -58,7 +58,7 @@ public class Controller : MonoBehaviour {
 			GameObject pop = Instantiate(popup, Camera.main.WorldToViewportPoint(hit.point), Quaternion.identity) as GameObject;
 			// Points double per child of the target: no children gives 1, three gives 8.
 			int score = (int)Mathf.Pow(2, target.transform.GetChildCount());
-			s.totalScore += score;
+			gameManager.totalScore += score;
 			pop.guiText.text = string.Format("{0:0}", score);
 			
 			GameObject obj = Instantiate(shuriken, hit.point, Quaternion.FromToRotation(Vector3.up, hit.normal) * target.transform.rotation) as GameObject;
